@@ -746,7 +746,7 @@ namespace SideAmp
                         HidDeviceList = HidDevices.Enumerate(0x04d8, 0xc001);
                         if (HidDeviceList.Length > 0)
                         {
-                            HidDevice = HidDeviceList[2];
+                            HidDevice = HidDeviceList[0];
                             HidDevice.OpenDevice();
                             hidExist = true;
                         }
