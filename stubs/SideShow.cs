@@ -32,7 +32,7 @@ namespace Microsoft.SideShow
             ContentId = contentId;
         }
 
-        public int ContentId { get; private set; }
+        internal int ContentId { get; private set; }
 
         protected abstract byte[] OnGetContent(DeviceCapabilities caps);
 

@@ -23,14 +23,14 @@ namespace SideAmp.Tests
         public const string GadgetFolder = "C:/Program Files/Windows Sidebar/Gadgets/SideAmp.gadget/";
 
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "sideamp-" + Guid.NewGuid().ToString("N"));
-        public readonly string PlaylistFile;
+        private readonly string playlistFile;
         private readonly StringBuilder output = new StringBuilder();
         private Process winamp;
 
         public GadgetRun()
         {
             Directory.CreateDirectory(Path.Combine(Folder, GadgetFolder, "images"));
-            PlaylistFile = Path.Combine(Folder, "playlist.txt");
+            playlistFile = Path.Combine(Folder, "playlist.txt");
         }
 
         public Process Gadget { get; private set; }
@@ -38,7 +38,7 @@ namespace SideAmp.Tests
         /// <summary>Writes the playlist, one "artist\ttitle\talbum\tpath" a track.</summary>
         public void Playlist(params string[] tracks)
         {
-            File.WriteAllLines(PlaylistFile, tracks);
+            File.WriteAllLines(playlistFile, tracks);
         }
 
         /// <summary>A track whose file lies in a folder of its own, with a Folder.jpg of the given size when it has one.</summary>
@@ -74,7 +74,7 @@ namespace SideAmp.Tests
                 RedirectStandardOutput = true,
             };
             info.EnvironmentVariables["HOME"] = Path.Combine(Folder, "home");
-            info.EnvironmentVariables["WINAMP_PLAYLIST"] = PlaylistFile;
+            info.EnvironmentVariables["WINAMP_PLAYLIST"] = playlistFile;
             info.EnvironmentVariables.Remove("HID_DEVICES");
             if (hidDevices != null)
             {

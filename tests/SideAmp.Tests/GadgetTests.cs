@@ -44,12 +44,11 @@ namespace SideAmp.Tests
         {
             using (GadgetRun run = new GadgetRun())
             {
-                run.Playlist(run.Track("One"));
                 run.Start();
                 run.WaitFor("text White \"Can not find Winamp\"\n  text White \"Please restart SideAmp\"\n");
 
+                // Winamp runs, but its playlist can't be read.
                 run.StartWinamp();
-                File.Delete(run.PlaylistFile);
                 run.WaitFor("text White \"Winamp Connection Problem\"\n  text White \"Please restart SideAmp\"\n");
                 Assert.False(File.Exists(Path.Combine(run.Folder, GadgetRun.GadgetFolder, "sideampoutput.js")));
             }
