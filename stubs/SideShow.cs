@@ -124,11 +124,11 @@ namespace Microsoft.SideShow.SimpleContentFormat
         private readonly SynchronizationContext context;
 
         public event EventHandler AllDevicesRemoved;
+        public event EventHandler<ContentNavigateEventArgs> ContentNavigate;
+        public event EventHandler<ContextMenuSelectEventArgs> ContextMenuSelect;
         // The device raises none of the events below; the gadget only wires them.
 #pragma warning disable 67
         public event EventHandler<ContentMissingEventArgs> ContentMissing;
-        public event EventHandler<ContentNavigateEventArgs> ContentNavigate;
-        public event EventHandler<ContextMenuSelectEventArgs> ContextMenuSelect;
         public event EventHandler<DeviceCapabilityEventArgs> DeviceAdded;
         public event EventHandler<DeviceCapabilityEventArgs> DeviceRemoved;
         public event EventHandler GadgetEnter;
