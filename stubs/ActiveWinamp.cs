@@ -30,20 +30,20 @@ namespace ActiveWinamp
         public void Pause()
         {
             paused = !paused;
-            Report();
+            Report(Playlist);
         }
 
         private void Move(int step)
         {
-            int count = Playlist.Count;
-            position = (position + step + count) % count;
+            Playlist playlist = Playlist;
+            position = (position + step + playlist.Count) % playlist.Count;
             paused = false;
-            Report();
+            Report(playlist);
         }
 
-        private void Report()
+        private void Report(Playlist playlist)
         {
-            MediaItem track = Playlist[position];
+            MediaItem track = playlist[position];
             Console.WriteLine("winamp: " + (paused ? "paused " : "playing ") + (position + 1) + ": " + track.Artist + " - " + track.Title);
         }
     }
