@@ -46,6 +46,7 @@ namespace SideAmp
             p.StartInfo.CreateNoWindow = true;
             p.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
             p.Start();
+            p.Dispose();
         }
 
         [SecurityPermissionAttribute(SecurityAction.Demand)]
@@ -66,6 +67,7 @@ namespace SideAmp
             p.StartInfo.CreateNoWindow = true;
             p.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
             p.Start();
+            p.Dispose();
         }
     }
 }

@@ -622,13 +622,13 @@ namespace SideAmp
         {
 
             // The image is written only while Winamp is running and saving images has not been
-            // turned off.
+            // turned off. It is disposed either way.
             if (winampON && !saveImagePerm)//setup to only save album art if winamp is active
             {
                 try
                 {
                     // Write failures, such as a lack of rights on the Program Files folder, are
-                    // swallowed. The image is disposed either way.
+                    // swallowed.
                     toSave.Save(IMAGEFILE, System.Drawing.Imaging.ImageFormat.Jpeg);
                     toSave.Dispose();
                 }
@@ -636,6 +636,10 @@ namespace SideAmp
                 {
                     toSave.Dispose();
                 }
+            }
+            else
+            {
+                toSave.Dispose();
             }
 
         }
@@ -720,7 +724,8 @@ namespace SideAmp
         }
 
         /// <summary>
-        /// Runs on the worker thread. When the remote is off it only refreshes the content.
+        /// Runs on the worker thread. When the remote is off it only refreshes the content. The
+        /// content is refreshed on the form's thread, as the timer does, never beside it.
         /// </summary>
         private void remoteWorker_DoWork(object sender, DoWorkEventArgs e)
         {
@@ -756,7 +761,7 @@ namespace SideAmp
 
                     if (hidExist)
                     {
-                        UpdateContent();
+                        this.Invoke(new MethodInvoker(UpdateContent));
                         // Whatever report arrives, the action is always Skip. The remote's keys
                         // are not told apart.
                         HidDevice.Read(0);
@@ -776,7 +781,7 @@ namespace SideAmp
             }
             else
             {
-                UpdateContent();
+                this.Invoke(new MethodInvoker(UpdateContent));
             }
 
         }
