@@ -176,7 +176,7 @@ namespace SideAmp
             oScfGadget.AddContent(DynamicContent);
 
             //add menu
-            oScfGadget.AddContent(Scf.Menu(MyIDs.ContextMenu,strMenuSample,0,Scf.Item(3,null,null,1,textColorString),Scf.Item(4,null,null,1,irRemoteString)));
+            oScfGadget.AddContent(Scf.Menu(MyIDs.ContextMenu,strMenuSample,0,Scf.Item(MyIDs.TextColor,null,null,1,textColorString),Scf.Item(MyIDs.RemoteItem,null,null,1,irRemoteString)));
 
         }
 
@@ -308,7 +308,7 @@ namespace SideAmp
             {
                 // Item 3 toggles the text colour. Every other id, including 4, falls through to
                 // the remote toggle.
-                case 3:
+                case MyIDs.TextColor:
                     if (m_textColor == Color.Black)
                     {
                         m_textColor = Color.White;
