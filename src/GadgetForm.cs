@@ -299,12 +299,9 @@ namespace SideAmp
         }
 
         // Browsing the options menu
-        void OnContextMenuSelect(object sender, EventArgs e)
+        void OnContextMenuSelect(object sender, ContextMenuSelectEventArgs e)
         {
-            // The cast holds because this handler is wired only to ContextMenuSelect.
-            ContextMenuSelectEventArgs menu = (ContextMenuSelectEventArgs)e;
-
-            switch (menu.MenuItemId)
+            switch (e.MenuItemId)
             {
                 // Item 3 toggles the text colour. Every other id, including 4, falls through to
                 // the remote toggle.
@@ -478,8 +475,7 @@ namespace SideAmp
                     songTitleArray[songTitleIDs.imageString] = "No Image";
                     //saving image to local directory for JavaScript to read (for balloon)
                     //default Image..may changes for "Please Restart"
-                    var assemblyAntoher = Assembly.GetExecutingAssembly();
-                    Stream strStreamAnother = assemblyAntoher.GetManifestResourceStream("SideAmp.Resources.restart.jpg");
+                    Stream strStreamAnother = assembly.GetManifestResourceStream("SideAmp.Resources.restart.jpg");
                     Bitmap myBitMapAnother = new Bitmap(strStreamAnother);
                     if (winampON)
                     {
@@ -506,8 +502,7 @@ namespace SideAmp
 
                 //saving image to local directory for JavaScript to read (for balloon)
                 //default Image..may changes for "Please Restart"
-                var assemblyAntoher = Assembly.GetExecutingAssembly();
-                Stream strStreamAnother = assemblyAntoher.GetManifestResourceStream("SideAmp.Resources.restart.jpg");
+                Stream strStreamAnother = assembly.GetManifestResourceStream("SideAmp.Resources.restart.jpg");
                 Bitmap myBitMapAnother = new Bitmap(strStreamAnother);
                 if (winampON)
                 {
@@ -531,7 +526,7 @@ namespace SideAmp
             UpdateContent();
             if (irRemote)
             {
-                if (remoteWorker.IsBusy != true)
+                if (!remoteWorker.IsBusy)
                 {
                     remoteWorker.RunWorkerAsync();
                 }
@@ -571,7 +566,6 @@ namespace SideAmp
                 //returning a byte[] array of image in .jpg format
                 MemoryStream oMemoryStream = new MemoryStream();
                 ImageToResize.Save(oMemoryStream, System.Drawing.Imaging.ImageFormat.Jpeg);
-                oMemoryStream.ToArray();
                 oMemoryStream.Close();
                 oMemoryStream.Dispose();
                 return oMemoryStream.ToArray();
@@ -593,8 +587,8 @@ namespace SideAmp
                 float nPercentW;
                 float nPercentH;
 
-                nPercentW = ((float)size / (float)sourceWidth);
-                nPercentH = ((float)size / (float)sourceHeight);
+                nPercentW = ((float)size / sourceWidth);
+                nPercentH = ((float)size / sourceHeight);
 
                 if (nPercentH < nPercentW)
                 {
@@ -609,7 +603,7 @@ namespace SideAmp
                 int destHeight = (int)(sourceHeight * nPercent);
 
                 Bitmap b = new Bitmap(destWidth, destHeight);
-                Graphics g = Graphics.FromImage((System.Drawing.Image)b);
+                Graphics g = Graphics.FromImage(b);
                 g.DrawImage(imgToResize, 0, 0, destWidth, destHeight);
                 g.Dispose();
 
@@ -656,8 +650,8 @@ namespace SideAmp
             float nPercentW;
             float nPercentH;
 
-            nPercentW = ((float)size / (float)sourceWidth);
-            nPercentH = ((float)size / (float)sourceHeight);
+            nPercentW = ((float)size / sourceWidth);
+            nPercentH = ((float)size / sourceHeight);
 
             if (nPercentH < nPercentW)
             {
@@ -672,7 +666,7 @@ namespace SideAmp
             int destHeight = (int)(sourceHeight * nPercent);
 
             Bitmap b = new Bitmap(destWidth, destHeight);
-            Graphics g = Graphics.FromImage((System.Drawing.Image)b);
+            Graphics g = Graphics.FromImage(b);
             g.DrawImage(imgToResize, 0, 0, destWidth, destHeight);
             g.Dispose();
 
@@ -715,7 +709,6 @@ namespace SideAmp
                     myStream.WriteLine("document.write('<b>Song:</b> " + escapeScriptText(songText) + strLineBreak + "');");
                     myStream.WriteLine("document.write('<b>Album:</b> " + escapeScriptText(albumText) + "');");
                     myStream.Dispose();
-                    myStream.Close();
                 }
                 catch (Exception)
                 {
