@@ -76,7 +76,7 @@ namespace SideAmp
 
         private System.Windows.Forms.Timer timer1;
         private BackgroundWorker remoteWorker;
-        private Boolean irRemote = false, irRemoteInt = false;
+        private Boolean irRemote = false, irRemoteInit = false;
 
         private Boolean saveImagePerm = false;
         private Boolean saveTxtPerm = false;

@@ -150,7 +150,7 @@ namespace SideAmp
 
             ScfElement oTxt1, oTxt2, oBtn1, oBtn2, oBtn3, DynamicContent;
 
-            String strMenuSample = "SideAmp Menu";
+            String strMenuTitle = "SideAmp Menu";
 
             // Writes the gadget file only when Winamp is running and saving text has not been
             // turned off.
@@ -176,7 +176,7 @@ namespace SideAmp
             oScfGadget.AddContent(DynamicContent);
 
             //add menu
-            oScfGadget.AddContent(Scf.Menu(MyIDs.ContextMenu,strMenuSample,0,Scf.Item(MyIDs.TextColor,null,null,1,textColorString),Scf.Item(MyIDs.RemoteItem,null,null,1,irRemoteString)));
+            oScfGadget.AddContent(Scf.Menu(MyIDs.ContextMenu,strMenuTitle,0,Scf.Item(MyIDs.TextColor,null,null,1,textColorString),Scf.Item(MyIDs.RemoteItem,null,null,1,irRemoteString)));
 
         }
 
@@ -475,8 +475,8 @@ namespace SideAmp
                     songTitleArray[songTitleIDs.imageString] = "No Image";
                     //saving image to local directory for JavaScript to read (for balloon)
                     //default Image..may changes for "Please Restart"
-                    Stream strStreamAnother = assembly.GetManifestResourceStream("SideAmp.Resources.restart.jpg");
-                    Bitmap myBitMapAnother = new Bitmap(strStreamAnother);
+                    Stream strRestartStream = assembly.GetManifestResourceStream("SideAmp.Resources.restart.jpg");
+                    Bitmap restartBitMap = new Bitmap(strRestartStream);
                     if (winampON)
                     {
                         saveImage(resizeImage(myBitMap, 130));
@@ -484,10 +484,10 @@ namespace SideAmp
                     }
                     else
                     {
-                        saveImage(resizeImage(myBitMapAnother, 130));
+                        saveImage(resizeImage(restartBitMap, 130));
                     }
                     myBitMap.Dispose();
-                    myBitMapAnother.Dispose();
+                    restartBitMap.Dispose();
 
                 }
             }
@@ -502,8 +502,8 @@ namespace SideAmp
 
                 //saving image to local directory for JavaScript to read (for balloon)
                 //default Image..may changes for "Please Restart"
-                Stream strStreamAnother = assembly.GetManifestResourceStream("SideAmp.Resources.restart.jpg");
-                Bitmap myBitMapAnother = new Bitmap(strStreamAnother);
+                Stream strRestartStream = assembly.GetManifestResourceStream("SideAmp.Resources.restart.jpg");
+                Bitmap restartBitMap = new Bitmap(strRestartStream);
                 if (winampON)
                 {
                     saveImage(resizeImage(myBitMap, 130));
@@ -511,10 +511,10 @@ namespace SideAmp
                 }
                 else
                 {
-                    saveImage(resizeImage(myBitMapAnother, 130));
+                    saveImage(resizeImage(restartBitMap, 130));
                 }
                 myBitMap.Dispose();
-                myBitMapAnother.Dispose();
+                restartBitMap.Dispose();
             }
         }
 
@@ -729,9 +729,9 @@ namespace SideAmp
                 try
                 {
 
-                    // irRemoteInt is set after the first enumeration whether or not a device was
+                    // irRemoteInit is set after the first enumeration whether or not a device was
                     // found, so later runs never enumerate again.
-                    if (irRemoteInt)
+                    if (irRemoteInit)
                     {
                         if (hidExist)
                         {
@@ -748,7 +748,7 @@ namespace SideAmp
                             HidDevice.OpenDevice();
                             hidExist = true;
                         }
-                        irRemoteInt = true;
+                        irRemoteInit = true;
                     }
 
 
